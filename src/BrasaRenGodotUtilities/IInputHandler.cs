@@ -1,0 +1,8 @@
+using Godot;
+
+namespace BrasaRenGodotUtilities;
+
+public interface IInputHandler
+{
+    void HandleInputEvent(InputEvent input);
+}

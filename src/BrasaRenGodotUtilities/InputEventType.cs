@@ -1,0 +1,6 @@
+namespace BrasaRenGodotUtilities;
+
+public record InputEventType(string Value)
+{
+    public static readonly InputEventType Back = new("ui_cancel");
+}
