@@ -55,6 +55,10 @@ public static class Run
     }
 
     public static T Get<T>(this Node popup, string name) where T : Node => (T)popup.GetNode(name);
-    public static void Press(this Node popup, string button) => popup.GetNode(button).EmitSignal(BaseButton.SignalName.ButtonUp);
+    // A click reaches only an enabled button.
+    public static void Press(this Node popup, string button)
+    {
+        if (!popup.Get<BaseButton>(button).Disabled) popup.GetNode(button).EmitSignal(BaseButton.SignalName.ButtonUp);
+    }
     public static string[] Texts(this Node container) => container.GetChildren().Select(label => ((RichTextLabel)label).Text).ToArray();
 }

@@ -39,10 +39,16 @@ public class SellFrogsPopupTests
         SceneTree tree = Run.Start();
         IInputHandler previousInputHandler = GlobalInputManager.InputHandler;
         SellFrogsPopup popup = tree.Open<SellFrogsPopup>("SellFrogsPopup", popup => popup.All = true);
+        int closed = 0;
+        popup.Connect(SellFrogsPopup.SignalName.Closed, Callable.From(() => closed++));
 
         Input.ParseInputEvent(new InputEventAction { Action = "ui_cancel" });
+        tree.Step(0.25);
+        popup.Press("YesButton");
+        popup.Press("NoBackButton");
         tree.Seconds(1);
 
+        Assert.Equal(1, closed);
         Assert.Same(previousInputHandler, GlobalInputManager.InputHandler);
         Assert.Equal(0, GlobalCurrentRunManager.SaveData.Gold);
         Assert.Equal(5, GlobalCurrentRunManager.SaveData.Frogs.Count);

@@ -191,6 +191,8 @@ namespace Game.scenes.global.ui
         {
             // Stop the entry tween first, so both tweens do not drive margin and modulate at once.
             GlobalTweenFactory.DisposeProperly(Tween);
+            // Buttons are disabled so no press can sell or close again while the exit animation runs.
+            YesButton.Disabled = BackButton.Disabled = NoBackButton.Disabled = true;
             Tween = GlobalTweenFactory.Create();
             Tween.SetParallel();
             Tween.TweenProperty(Background, "modulate",  new Color(1, 1, 1, 0), 0.5);

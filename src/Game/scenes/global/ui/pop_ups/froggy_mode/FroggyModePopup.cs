@@ -218,6 +218,7 @@ public partial class FroggyModePopup : MarginContainer
 		else
 		{
 			FrogData frogData = GlobalDataManager.GetFrogDataFromFrogSave(FrogSaveData);
+			FrogName.Visible = true;
 			FrogName.Text = $"[center]" + frogData.Name + "[/center]";
 		}
 	}
