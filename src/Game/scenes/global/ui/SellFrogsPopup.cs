@@ -7,7 +7,7 @@ using BrasaRenGodotUtilities;
 
 namespace Game.scenes.global.ui
 {
-    public partial class SellFrogsPopup : MarginContainer, BrasaRenGodotUtilities.IInputHandler
+    public partial class SellFrogsPopup : MarginContainer, IInputHandler
     {
 #pragma warning disable 0649
         [Node] private Button                  BackButton;
@@ -29,7 +29,7 @@ namespace Game.scenes.global.ui
         {
             // Flags must be set before the popup enters the tree, because Populate reads them in
             // _Ready; wiring happens at instantiation, before _Ready.
-            if ((long)what == NotificationSceneInstantiated)
+            if (what == NotificationSceneInstantiated)
             {
                 this.WireNodes();
                 // The current handler is saved so StartDestroy can restore it.

@@ -16,7 +16,7 @@ public partial class FroggyModePopup : MarginContainer
     [Node] private RichTextLabel FrogIncomePerMinute;
     [Node] private VBoxContainer FrogStatContainer;
     public FrogSaveData FrogSaveData;
-    private Godot.PackedScene QualityBonusScene = ResourceLoader.Load<PackedScene>("res://scenes/global/ui/pop-ups/froggy-mode/FroggyModeFrogQuality.tscn");
+    private PackedScene QualityBonusScene = ResourceLoader.Load<PackedScene>("res://scenes/global/ui/pop-ups/froggy-mode/FroggyModeFrogQuality.tscn");
     private bool BreedingTimerSet = false;
     private List<RichTextLabel> BabyQualities = new List<RichTextLabel>();
     private Tween Tween;
