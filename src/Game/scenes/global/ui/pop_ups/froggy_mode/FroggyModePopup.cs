@@ -56,8 +56,7 @@ public partial class FroggyModePopup : MarginContainer
 	{
 		// The bar's maximum is the frog's growth time, so xp ticks reported by the growth timer
 		// fill it.
-		int maximumTime = GlobalDataManager.ShopFrogPackDataRaw[FrogSaveData.PackPurchasedFrom].GetGrowthTime(FrogSaveData);
-		ExperienceBar.MaxValue = maximumTime;
+		ExperienceBar.MaxValue = GlobalDataManager.ShopFrogPackDataRaw[FrogSaveData.PackPurchasedFrom].GetGrowthTime(FrogSaveData);
 		if (FrogSaveData.TimeLeftUntilGrown <= 0)
 		{
 			SetAdultValues();
@@ -217,9 +216,8 @@ public partial class FroggyModePopup : MarginContainer
 		}
 		else
 		{
-			FrogData frogData = GlobalDataManager.GetFrogDataFromFrogSave(FrogSaveData);
 			FrogName.Visible = true;
-			FrogName.Text = $"[center]" + frogData.Name + "[/center]";
+			FrogName.Text = "[center]" + GlobalDataManager.GetFrogDataFromFrogSave(FrogSaveData).Name + "[/center]";
 		}
 	}
 
